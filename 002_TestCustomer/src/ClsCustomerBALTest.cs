@@ -1,0 +1,36 @@
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+using BAL;
+
+namespace TestCustomer
+{
+    /// <summary>
+    ///This is a test class for ClsCustomerBALTest and is intended
+    ///to contain all ClsCustomerBALTest Unit Tests
+    ///</summary>
+    [TestClass()]
+    public class ClsCustomerBALTest
+    {
+        /// <summary>
+        /// MSTest sets this through the public TestContext property before each test runs, so it
+        /// stays null until then and must not be read from static initializers.
+        /// </summary>
+        private TestContext testContextInstance;
+
+        /// <summary>
+        ///Gets or sets the test context which provides
+        ///information about and functionality for the current test run.
+        ///</summary>
+        public TestContext TestContext
+        {
+            get
+            {
+                return testContextInstance;
+            }
+            set
+            {
+                // The runner supplies a fresh context for each test.
+                testContextInstance = value;
+            }
+        }
+    }
+}
