@@ -1,3 +1,4 @@
+using System;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using BAL;
 
@@ -31,6 +32,16 @@ namespace TestCustomer
                 // The runner supplies a fresh context for each test.
                 testContextInstance = value;
             }
+        }
+
+        [TestMethod()]
+        public void ValidateCustomerNameTest()
+        {
+            ClsCustomerBAL target = new ClsCustomerBAL();
+            Assert.AreEqual(ValidationResult.Valid, target.ValidateCustomerName("Alex"));
+            Assert.AreEqual(ValidationResult.Empty, target.ValidateCustomerName(""));
+            Assert.AreEqual(ValidationResult.Empty, target.ValidateCustomerName(" \t "));
+            Assert.ThrowsExactly<NullReferenceException>(() => target.ValidateCustomerName(null));
         }
     }
 }
