@@ -21,7 +21,7 @@ namespace BAL
         /// All methods open their own connection from this string; changing it moves every read and
         /// write at once.
         /// </summary>
-        const string ConnectionString = "Data Source=dbserver.example\\S2;Initial Catalog=Testing;Persist Security Info=True;User ID=sa;Password=<password>";
+        static readonly string ConnectionString = Environment.GetEnvironmentVariable("BAL_CONNECTION_STRING") ?? "Data Source=dbserver.example\\S2;Initial Catalog=Testing;Persist Security Info=True;User ID=sa;Password=<password>";
         public bool SendEmail()
         {
            

@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using BAL;
 
@@ -42,6 +43,18 @@ namespace TestCustomer
             Assert.AreEqual(ValidationResult.Empty, target.ValidateCustomerName(""));
             Assert.AreEqual(ValidationResult.Empty, target.ValidateCustomerName(" \t "));
             Assert.ThrowsExactly<NullReferenceException>(() => target.ValidateCustomerName(null));
+        }
+
+        [TestMethod()]
+        public void InsertCustomerTest()
+        {
+            ClsCustomerBAL target = new ClsCustomerBAL();
+            Assert.IsTrue(target.InsertCustomer("Carol"));
+            Assert.IsTrue(target.InsertCustomer("  Dave  "));
+            DataTable customers = target.LoadCustomers();
+            Assert.AreEqual(1, customers.Select("CustomerName = 'Carol'").Length);
+            Assert.AreEqual(1, customers.Select("CustomerName = 'Dave'").Length);
+            Assert.ThrowsExactly<NullReferenceException>(() => target.InsertCustomer(null));
         }
     }
 }

@@ -1,0 +1,1 @@
+Create Table TblCustomer(CustomerName nvarchar(50));
