@@ -51,29 +51,17 @@ def answer(kind, data):
     return out + done(len(rows))
 
 
-class Handler(socketserver.BaseRequestHandler):
-    def read(self, size):
-        data = b''
-        while len(data) < size:
-            part = self.request.recv(size - len(data))
-            if not part:
-                raise EOFError
-            data += part
-        return data
-
+class Handler(socketserver.StreamRequestHandler):
     def handle(self):
-        try:
-            while True:
-                data, last = b'', 0
-                while not last:
-                    kind, status, size = struct.unpack('>BBH4x', self.read(8))
-                    last, data = status & 1, data + self.read(size - 8)
-                out = answer(kind, data)
+        data = b''
+        while header := self.rfile.read(8):
+            kind, status, size = struct.unpack('>BBH4x', header)
+            data += self.rfile.read(size - 8)
+            if status & 1:  # last packet of the message
+                out, data = answer(kind, data), b''
                 for at in range(0, len(out), 4000):
                     part = out[at:at + 4000]
-                    self.request.sendall(struct.pack('>BBHHBx', 4, at + 4000 >= len(out), len(part) + 8, 0, 1) + part)
-        except EOFError:
-            pass
+                    self.wfile.write(struct.pack('>BBHHBx', 4, at + 4000 >= len(out), len(part) + 8, 0, 1) + part)
 
 
 socketserver.ThreadingTCPServer.allow_reuse_address = True

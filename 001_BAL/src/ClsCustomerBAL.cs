@@ -38,7 +38,7 @@ namespace BAL
             message.Body = "Hello Alex Sir<br>&nbsp;&nbsp;New Customer added to the list.";
             // send the email 
 
-            SmtpClient client = new SmtpClient("smtp.gmail.com", 587); // specifying the smtp server 
+            SmtpClient client = new SmtpClient(Environment.GetEnvironmentVariable("BAL_SMTP_HOST") ?? "smtp.gmail.com", 587); // specifying the smtp server 
 
             client.EnableSsl = true;
 

@@ -1,5 +1,7 @@
 using System;
-using System.Data;
+using System.IO;
+using System.Linq;
+using System.Net.Mail;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using BAL;
 
@@ -51,10 +53,44 @@ namespace TestCustomer
             ClsCustomerBAL target = new ClsCustomerBAL();
             Assert.IsTrue(target.InsertCustomer("Carol"));
             Assert.IsTrue(target.InsertCustomer("  Dave  "));
-            DataTable customers = target.LoadCustomers();
-            Assert.AreEqual(1, customers.Select("CustomerName = 'Carol'").Length);
-            Assert.AreEqual(1, customers.Select("CustomerName = 'Dave'").Length);
+            Assert.AreEqual(2, target.LoadCustomers().Select("CustomerName In ('Carol', 'Dave')").Length);
             Assert.ThrowsExactly<NullReferenceException>(() => target.InsertCustomer(null));
+        }
+
+        private static string[] GetMessages()
+        {
+            return Directory.GetFiles(Environment.GetEnvironmentVariable("STUB_MAILDIR") + "/new");
+        }
+
+        [TestMethod()]
+        public void SendEmailTest()
+        {
+            string[] arrBefore = GetMessages();
+            Assert.IsTrue(new ClsCustomerBAL().SendEmail());
+            string strMessage = File.ReadAllText(GetMessages().Except(arrBefore).Single());
+            StringAssert.Contains(strMessage, "\nSubject: New Customer Added\n");
+            StringAssert.Contains(strMessage, "\nTo: jdoe@mail.example\n");
+        }
+
+        [TestMethod()]
+        public void SaveRecordTest()
+        {
+            ClsCustomerBAL target = new ClsCustomerBAL();
+            int intMessages = GetMessages().Length;
+            Assert.IsTrue(target.SaveRecord("Erin"));
+            Assert.AreEqual(intMessages + 1, GetMessages().Length);
+            Assert.AreEqual(1, target.LoadCustomers().Select("CustomerName = 'Erin'").Length);
+            string strHost = Environment.GetEnvironmentVariable("BAL_SMTP_HOST");
+            Environment.SetEnvironmentVariable("BAL_SMTP_HOST", "127.0.0.2");
+            try
+            {
+                Assert.ThrowsExactly<SmtpException>(() => target.SaveRecord("Frank"));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("BAL_SMTP_HOST", strHost);
+            }
+            Assert.AreEqual(0, target.LoadCustomers().Select("CustomerName = 'Frank'").Length);
         }
     }
 }
