@@ -21,11 +21,11 @@ namespace BAL
         /// All methods open their own connection from this string; changing it moves every read and
         /// write at once.
         /// </summary>
-        static readonly string ConnectionString = Environment.GetEnvironmentVariable("BAL_CONNECTION_STRING") ?? "Data Source=dbserver.example\\S2;Initial Catalog=Testing;Persist Security Info=True;User ID=sa;Password=<password>";
+        static readonly string ConnectionString = Environment.GetEnvironmentVariable("BAL_CONNECTION_STRING");
         public bool SendEmail()
         {
            
-            MailMessage message = new MailMessage();
+            using MailMessage message = new MailMessage();
 
             // set the addresses 
             message.From = new MailAddress("jdoe@mail.example", "John Doe");
@@ -38,7 +38,7 @@ namespace BAL
             message.Body = "Hello Alex Sir<br>&nbsp;&nbsp;New Customer added to the list.";
             // send the email 
 
-            SmtpClient client = new SmtpClient(Environment.GetEnvironmentVariable("BAL_SMTP_HOST") ?? "smtp.gmail.com", 587); // specifying the smtp server 
+            using SmtpClient client = new SmtpClient(Environment.GetEnvironmentVariable("BAL_SMTP_HOST") ?? "smtp.gmail.com", 587); // specifying the smtp server 
 
             client.EnableSsl = true;
 
